@@ -84,7 +84,14 @@ namespace ASP {
             container.Controls.Add(new LiteralControl(
                 "\r\n    <script type=\"text/javascript\">\r\n" +
                 "        function display() {\r\n" +
-                "            document.getElementById('MainContent_lblerr').innerHTML = \"\";\r\n" +
+                "            document.querySelector(\"[id$='lblerr']\").innerHTML = \"\";\r\n" +
+                "        }\r\n" +
+                "        function SelLedgers() {\r\n" +
+                "            var all = document.querySelector(\"input[id$='chkGridSelectAll']\").checked;\r\n" +
+                "            var boxes = document.querySelectorAll(\"input[name$='$selectchk']\");\r\n" +
+                "            for (var i = 0; i < boxes.length; i++) {\r\n" +
+                "                boxes[i].checked = all;\r\n" +
+                "            }\r\n" +
                 "        }\r\n" +
                 "    </script>\r\n"));
         }
