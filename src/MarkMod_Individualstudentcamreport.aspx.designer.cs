@@ -430,9 +430,8 @@ namespace ASP {
             var label = new Label { ID = id, Visible = visible };
             label.Attributes["Style"] = style;
             label.DataBinding += (sender, e) => {
-                var bound = (Label)sender;
-                object dataItem = ((IDataItemContainer)bound.BindingContainer).DataItem;
-                bound.Text = Convert.ToString(DataBinder.Eval(dataItem, dataField), CultureInfo.CurrentCulture);
+                object dataItem = ((IDataItemContainer)label.BindingContainer).DataItem;
+                label.Text = Convert.ToString(DataBinder.Eval(dataItem, dataField), CultureInfo.CurrentCulture);
             };
             return label;
         }
