@@ -5,7 +5,7 @@ namespace MarkMod.Tests;
 
 // Each test drives the page served by ./run.sh on the sample data of db/cam.sql.
 public class CamReportTests {
-    const string P = CamPage.Prefix;
+    const string Prefix = CamPage.Prefix;
     const string FirstRow = "Showgrid$ctl02$selectchk";
 
     [Fact]
@@ -18,11 +18,11 @@ public class CamReportTests {
         Assert.Equal(new[] { "Computer Science", "Electronics" }, page.Options("ddlbranch"));
         Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8" }, page.Options("ddlsemester"));
         Assert.Equal(new[] { "A", "B" }, page.Options("ddlsection"));
-        Assert.Equal("Subject(3)", page.Fields[P + "txtsubject"]);
-        Assert.Equal("Test(2)", page.Fields[P + "txttest"]);
-        Assert.Contains(P + "chksubject", page.Fields.Keys);
-        Assert.Contains(P + "chklstsubject$2", page.Fields.Keys);
-        Assert.Contains(P + "cbltest$1", page.Fields.Keys);
+        Assert.Equal("Subject(3)", page.Fields[Prefix + "txtsubject"]);
+        Assert.Equal("Test(2)", page.Fields[Prefix + "txttest"]);
+        Assert.Contains(Prefix + "chksubject", page.Fields.Keys);
+        Assert.Contains(Prefix + "chklstsubject$2", page.Fields.Keys);
+        Assert.Contains(Prefix + "cbltest$1", page.Fields.Keys);
     }
 
     [Fact]
@@ -31,15 +31,15 @@ public class CamReportTests {
         await page.Post("btngo", click: true);
         Assert.Contains("ctl00_MainContent_Showgrid", page.Html);
 
-        page.Fields[P + "ddlcollege"] = "C2";
+        page.Fields[Prefix + "ddlcollege"] = "C2";
         await page.Post("ddlcollege");
 
         Assert.Equal(new[] { "B.Sc." }, page.Options("ddldegree"));
         Assert.Equal(new[] { "Physics" }, page.Options("ddlbranch"));
         Assert.Equal(6, page.Options("ddlsemester").Length);
         Assert.Empty(page.Options("ddlsection"));
-        Assert.Equal("---Select---", page.Fields[P + "txtsubject"]);
-        Assert.DoesNotContain(P + "chksubject", page.Fields.Keys);
+        Assert.Equal("---Select---", page.Fields[Prefix + "txtsubject"]);
+        Assert.DoesNotContain(Prefix + "chksubject", page.Fields.Keys);
         Assert.DoesNotContain("ctl00_MainContent_Showgrid", page.Html);
         Assert.DoesNotContain("ctl00_MainContent_btnprint", page.Html);
     }
@@ -50,18 +50,18 @@ public class CamReportTests {
 
         page.Tick("chklstsubject$1", false);
         await page.Post("chklstsubject$1");
-        Assert.Equal("Subject(2)", page.Fields[P + "txtsubject"]);
-        Assert.DoesNotContain(P + "chksubject", page.Fields.Keys);
+        Assert.Equal("Subject(2)", page.Fields[Prefix + "txtsubject"]);
+        Assert.DoesNotContain(Prefix + "chksubject", page.Fields.Keys);
 
         page.Tick("chksubject", true);
         await page.Post("chksubject");
-        Assert.Equal("Subject(3)", page.Fields[P + "txtsubject"]);
-        Assert.Contains(P + "chklstsubject$1", page.Fields.Keys);
+        Assert.Equal("Subject(3)", page.Fields[Prefix + "txtsubject"]);
+        Assert.Contains(Prefix + "chklstsubject$1", page.Fields.Keys);
 
         page.Tick("chksubject", false);
         await page.Post("chksubject");
-        Assert.Equal("---Select---", page.Fields[P + "txtsubject"]);
-        Assert.DoesNotContain(P + "chklstsubject$0", page.Fields.Keys);
+        Assert.Equal("---Select---", page.Fields[Prefix + "txtsubject"]);
+        Assert.DoesNotContain(Prefix + "chklstsubject$0", page.Fields.Keys);
     }
 
     [Fact]
@@ -90,7 +90,7 @@ public class CamReportTests {
         await page.Post("btngo", click: true);
         Assert.Contains(">Please Choose Subject<", page.Html);
 
-        page.Fields[P + "ddlbranch"] = "ECE";
+        page.Fields[Prefix + "ddlbranch"] = "ECE";
         await page.Post("ddlbranch");
         await page.Post("btngo", click: true);
         Assert.Contains(">No Record Found<", page.Html);
@@ -131,7 +131,7 @@ public class CamReportTests {
         await page.Post("btnxl", click: true);
         Assert.Contains(">Please Enter Your Report Name<", page.Html);
 
-        page.Fields[P + "txtexcelname"] = "cam";
+        page.Fields[Prefix + "txtexcelname"] = "cam";
         HttpResponseMessage response = await page.Post("btnxl", click: true);
         Assert.Equal("application/vnd.ms-excel", response.Content.Headers.ContentType.MediaType);
         Assert.Equal("cam.xls", response.Content.Headers.ContentDisposition.FileName);
